@@ -1,9 +1,9 @@
 using System;
-using Gigabyte.Engine.EnvironmentControl.HardwareMonitor;
-using Gigabyte.EnvironmentControl.Common.HardwareMonitor;
-using Gigabyte.Engine.EnvironmentControl.Mainboard;
-using Gigabyte.Engine.ServiceProcess;
-using Gigabyte.EnvironmentControl.Common.Mainboard;
+using Norrano.Engine.EnvironmentControl.HardwareMonitor;
+using Norrano.EnvironmentControl.Common.HardwareMonitor;
+using Norrano.Engine.EnvironmentControl.Mainboard;
+using Norrano.Engine.ServiceProcess;
+using Norrano.EnvironmentControl.Common.Mainboard;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -62,7 +62,7 @@ namespace Run
         
         #region HardwareMonitor
         //Get HardwareMonitor
-        private Gigabyte.Engine.EnvironmentControl.HardwareMonitor.HardwareMonitorControlModule m_hardwareMonitorMgr;
+        private Norrano.Engine.EnvironmentControl.HardwareMonitor.HardwareMonitorControlModule m_hardwareMonitorMgr;
         /// <summary>
         /// A failure shows a message box instead of throwing. If Initialize throws after the module
         /// was made, the field stays set and later calls do not retry.

@@ -261,8 +261,8 @@ namespace Run
         {
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                _Xpoint.Text = ((int)e.xpot).ToString();
-                _Ypoint.Text = ((int)e.ypot).ToString();
+                _Xpoint.Text = ((int)e.XPercent).ToString();
+                _Ypoint.Text = ((int)e.YPercent).ToString();
 
             }));
         }

@@ -6,17 +6,17 @@ namespace Run.HelpFunc
     {
         public string fullname { get; set; }
         public string name { get; set; }
-        public string Marker { get; set; }
+        public string add { get; set; }
         public ImageSource icon { get; set; }
         /// <summary>
-        /// a is fullname and b is name. Marker always starts as "1".
+        /// a is fullname and b is name. add always starts as "1".
         /// </summary>
         public ApplyToClass(string a, string b, ImageSource s)
         {
             fullname = a;
             name = b;
             icon = s;
-            Marker = "1";
+            add = "1";
         }
     }
     

@@ -22,10 +22,10 @@ namespace Run.HelpFunc
         public string showTime { get; set; }
         public string inform { get; set; }
         public string keyString { get; set; }
-        public string Marker { get; set; }
+        public string add { get; set; }
 
         /// <summary>
-        /// Times start at 0 and strings empty. key stays null until set, and Marker starts as "1".
+        /// Times start at 0 and strings empty. key stays null until set, and add starts as "1".
         /// </summary>
         public CDFeature()
         {
@@ -35,7 +35,7 @@ namespace Run.HelpFunc
             showTime = "";
             inform = "";
             keyString = "";
-            Marker = "1";
+            add = "1";
         }
 
     }

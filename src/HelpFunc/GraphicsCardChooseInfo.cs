@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Gigabyte.GraphicsCard.Common;
+using Norrano.GraphicsCard.Common;
 
 namespace Run.HelpFunc
 {
