@@ -3183,8 +3183,8 @@ namespace Run
                     
                 case "zho":
 
-                    // 0x0004 and 0x0804 are Simplified Chinese, and 0x0404, 0x1004, 0x1404 and
-                    // 0x7C04 are Traditional Chinese (Taiwan, Singapore, Macao and neutral). Any
+                    // 0x0004 and 0x0804 are Simplified Chinese, and 0x0404, 0x0C04, 0x1404 and
+                    // 0x7C04 are Traditional Chinese (Taiwan, Hong Kong, Macao and neutral). Any
                     // other Chinese LCID gets "chs".
                     switch (System.Globalization.CultureInfo.CurrentCulture.LCID)
                     {
@@ -3193,7 +3193,7 @@ namespace Run
                             return "chs";
 
                         case 0x0404:
-                        case 0x1004:
+                        case 0x0C04:
                         case 0x1404:
                         case 0x7C04:
                             return "cht";

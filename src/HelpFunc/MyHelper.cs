@@ -190,7 +190,7 @@ namespace Run.HelpFunc
             string value="Green";
             // The key is opened read-only; null means the key does not exist, and each branch then
             // returns its own default.
-            RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\gigabyte\appcenter", RegistryKeyPermissionCheck.ReadSubTree);
+            RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\norrano\appcenter", RegistryKeyPermissionCheck.ReadSubTree);
 
             if (key_name.Equals("color"))
             {
