@@ -34,7 +34,6 @@ namespace Norrano.Engine.EnvironmentControl.Mainboard
     {
         public static ProcessorInfo Processor = new ProcessorInfo();
         public static MotherboardInfo Motherboard = new MotherboardInfo();
-        public static MemoryInfoCollection Memory = new MemoryInfoCollection();
         public static IntegratedGraphicsInfo IntegratedGraphics = new IntegratedGraphicsInfo();
         public static string IntegratedGraphicsBiosVersion;
         public static string IntegratedGraphicsFrequency;
@@ -51,7 +50,7 @@ namespace Norrano.Engine.EnvironmentControl.Mainboard
 
         public void GetMemoryInfos(out MemoryInfoCollection infos)
         {
-            infos = Memory;
+            infos = new MemoryInfoCollection();
         }
 
         public void GetIntegratedGraphicsInfo(ref IntegratedGraphicsInfo info)
