@@ -2768,8 +2768,9 @@ namespace Run
         }
 
         /// <summary>
-        /// Loads the chosen file completely, then writes the current state over pfile.xml, so the
-        /// import becomes the profile used on later starts.
+        /// Loads the chosen file completely, hands its on/off and countdown keys to the running
+        /// hook, then writes the current state over pfile.xml, so the import becomes the profile
+        /// used on later starts.
         /// </summary>
         private void ImportBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -2785,6 +2786,14 @@ namespace Run
                try
                 {
                    LoadProfile(2,openFileDialog1.FileName);
+
+                   kh.OnOffKey = onoffkey.key;
+                   kh.cdkey.Clear();
+                   foreach (CDFeature cdf in _cdFrature)
+                   {
+                       if (cdf.add != "0")
+                           kh.cdkey.Add(cdf.key.key);
+                   }
 
                    SaveCurrentPFile();
 
