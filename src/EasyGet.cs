@@ -27,7 +27,8 @@ namespace Run
             Support_Flag = false;//false
         }
         /// <summary>
-        /// Returns true only when the service is running, and Support_Flag mirrors the result.
+        /// Returns true only when the service is running and the monitor module could be set up,
+        /// and Support_Flag mirrors the result.
         /// IsInstall is checked only when the manager is first made; later calls check Status
         /// alone.
         /// </summary>
@@ -49,8 +50,8 @@ namespace Run
                 // only once.
                 Ini_System_Info();
                 InitGroup4HardwareMonitor();
-                Support_Flag = true;
-                return true;
+                Support_Flag = m_hardwareMonitorMgr != null;
+                return Support_Flag;
             }
             else
             {
@@ -64,8 +65,8 @@ namespace Run
         //Get HardwareMonitor
         private Norrano.Engine.EnvironmentControl.HardwareMonitor.HardwareMonitorControlModule m_hardwareMonitorMgr;
         /// <summary>
-        /// A failure shows a message box instead of throwing. If Initialize throws after the module
-        /// was made, the field stays set and later calls do not retry.
+        /// A failure shows a message box instead of throwing, and drops the module so that a later
+        /// call tries again.
         /// </summary>
         private void InitGroup4HardwareMonitor()
         {
@@ -81,6 +82,7 @@ namespace Run
             catch (Exception ex)
             {//catch
                 System.Windows.Forms.MessageBox.Show(ex.Message);
+                this.m_hardwareMonitorMgr = null;
             }//!catch
         }//!function
         public HardwareMonitoredDataCollection hwmDatas = new HardwareMonitoredDataCollection();//new

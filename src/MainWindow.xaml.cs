@@ -97,7 +97,7 @@ namespace Run
         private WqlEventChange wqlLang;
         private KeyHook kh;
 
-        private GKeyEventArgs onoffkey = null;
+        private GKeyEventArgs onoffkey = new GKeyEventArgs(Key.F12, false, false, false);
         private GKeyEventArgs cdTmpKey = null;
 
         private HwndSource hsource;
@@ -289,7 +289,7 @@ namespace Run
             string tmp = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "ver.xml");
             if (File.Exists(tmp))
             {                
-                StreamReader sr = new StreamReader(new FileStream(tmp, FileMode.Open));
+                using StreamReader sr = new StreamReader(new FileStream(tmp, FileMode.Open));
                 XmlDocument doc = new XmlDocument();
                 doc.Load(sr);
 
@@ -390,8 +390,8 @@ namespace Run
             kh.OnOnOffKeyPress += new EventHandler<GKeyEventArgs>(kh_OnOnOffKeyPress);
             kh.CDKeyPress += new EventHandler<GKeyEventArgs>(kh_CDKeyPress);
 
-            // onoffkey is set only by LoadProfile(2) above, so the profile must be loaded before
-            // the hook starts.
+            // LoadProfile(2) above sets onoffkey from the profile, so it must run before the hook
+            // starts. Without a profile the key stays F12, the hook's own default.
             kh.OnOffKey = onoffkey.key;
             kh.StartHook();
 
@@ -593,8 +593,9 @@ namespace Run
         }
 
         /// <summary>
-        /// Turns off and closes the shared overlay before the hook and timers stop. The registry
-        /// watchers are disposed later on the dispatcher queue.
+        /// Stops the reading timers, then turns off and closes the shared overlay before the hook and
+        /// the countdown timer stop. The registry watchers are disposed later on the dispatcher
+        /// queue.
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -612,6 +613,9 @@ namespace Run
 
             }
             catch { }
+
+            time.Dispose();
+            timer2.Dispose();
 
             if (mapFlag == true)
             {
@@ -672,7 +676,7 @@ namespace Run
           
             if (File.Exists(tmpfn))
             {
-                StreamReader sr = new StreamReader(new FileStream(tmpfn, FileMode.Open));
+                using StreamReader sr = new StreamReader(new FileStream(tmpfn, FileMode.Open));
                 XmlDocument doc = new XmlDocument();
                 // No XML resolver is set, so external entities or DTDs referenced by an imported
                 // profile are not fetched.
@@ -1371,8 +1375,8 @@ namespace Run
         }
 
         /// <summary>
-        /// Relies on Vendor and AdapterIndex from the last InitHardwareMonitorGroup call. It throws
-        /// when no card was selected. In time_Elapsed the surrounding catch absorbs that.
+        /// Relies on the Vendor and AdapterIndex set just before for the card of this nickid. It
+        /// throws when no card was selected. In time_Elapsed the surrounding catch absorbs that.
         /// </summary>
         private void UpdateHardwareMonitorGroup(int nickid)
         {
@@ -1386,8 +1390,7 @@ namespace Run
                 throw new InvalidOperationException();
             }
 
-            // Every group nickid is refreshed with the current Vendor and AdapterIndex. In
-            // time_Elapsed these are the ones set for the last card initialised.
+            // The group nickid is refreshed with the current Vendor and AdapterIndex.
             switch (Vendor)
             {
                 case GraphicsHardwareVendor.AMD:
@@ -1750,11 +1753,17 @@ namespace Run
 
         /// <summary>
         /// Sets the row called Name in the group with this nickid, or adds it when absent. Called
-        /// from timer threads, so the actual change to the item or collection is posted to the
-        /// dispatcher. A nickid with no matching group does nothing.
+        /// from timer threads too, so the whole lookup and change run on the UI thread, which owns
+        /// the tree's collections. A nickid with no matching group does nothing.
         /// </summary>
         private void ListAdd(int nickid, string Name, string value)
         {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.Invoke(new Action(() => ListAdd(nickid, Name, value)));
+                return;
+            }
+
             bool FindOk = false;
 
             foreach (TreeInfo ti in _MainInfo)
@@ -1764,19 +1773,15 @@ namespace Run
                 {
                     foreach (GfxInfo gf in ti.Items) 
                     {   
-                        Action work;
-
                          if (gf.Name.Equals(Name))
                          {
-                             this.Dispatcher.BeginInvoke(work = () =>  { gf.value = value; });
+                             gf.value = value;
 
                              FindOk = true;
                              break;
                          }
                     }
 
-                    // Since the add is posted asynchronously, two calls for a new name before the
-                    // dispatcher runs can both miss the lookup. Each of them then adds a row.
                     if (FindOk == false)
                     {
                         var gf = new GfxInfo();
@@ -1784,11 +1789,7 @@ namespace Run
                         gf.Name = Name;
                         gf.value = value;
 
-                        this.Dispatcher.BeginInvoke(new Action(() =>
-                        {
-                            ti.Items.Add(gf);
-                              
-                        }));
+                        ti.Items.Add(gf);
                     }
                     
                   }
@@ -1989,7 +1990,9 @@ namespace Run
 
         /// <summary>
         /// Raised on a thread-pool thread every second. The timer is disabled while it works so a
-        /// slow sensor read cannot start an overlapping run, and it is re-enabled at the end.
+        /// slow sensor read cannot start an overlapping run, and it is re-enabled at the end, also
+        /// after an error. Once Window_Closing has disposed it, that re-enable throws and the timer
+        /// stays off.
         /// </summary>
         void time_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -2006,12 +2009,14 @@ namespace Run
                 #region update Hw Monitor
 
                 {
-                    // Every card group is refreshed through the current Vendor and AdapterIndex.
+                    // Each card group is refreshed with its own card's vendor and first adapter.
                     if (m_gpuChooseInfos.Count != 0)
                     {
 
                             for (int i = 0; i < m_gpuChooseInfos.Count; ++i)
                              {
+                                this.Vendor = m_gpuChooseInfos[i].Vendor;
+                                this.AdapterIndex = m_gpuChooseInfos[i].AdapterIndexList[0];
                                 UpdateHardwareMonitorGroup(i + 4);
                              }                        
                     }
@@ -2051,11 +2056,11 @@ namespace Run
                 }
                 #endregion
 
-                UpdateInfo();
-
-                time.Enabled = true;
+                this.Dispatcher.Invoke(new Action(UpdateInfo));
             }
             catch { }
+
+            time.Enabled = true;
         }
 
         void timer2_Elapsed(object sender, ElapsedEventArgs e)
@@ -2126,9 +2131,8 @@ namespace Run
                 }
 
 
-                // dtimer_Tick reads g_str on the UI thread while this runs on the timer thread.
-                // Replacing the whole reference, not editing it in place, means the tick sees
-                // either the old or the new text.
+                // Runs on the UI thread like dtimer_Tick, which reads g_str, so the tick sees either
+                // the old or the new text.
                 g_str = osdInfo;
             }
 
@@ -2358,6 +2362,7 @@ namespace Run
                     break;
                 case 1024 + 513:
 
+                    Show();
                     this.WindowState = System.Windows.WindowState.Normal;
 
                     break;
@@ -3088,12 +3093,14 @@ namespace Run
                 MessageBox.Show(languageCode);
             }
 
-            // Arabic and Persian switch the whole window to right-to-left. The direction is never
-            // set back by this method.
+            // Arabic and Persian switch the whole window to right-to-left, and any other language
+            // sets it back to left-to-right.
             if ((languageCode.Equals("ara") == true) || (languageCode.Equals("fas") == true))
             {
                 this.FlowDirection = System.Windows.FlowDirection.RightToLeft;
             }
+            else
+                this.FlowDirection = System.Windows.FlowDirection.LeftToRight;
             
 
             iniPath = assPath + "\\Language\\" + languageCode + ".xml";

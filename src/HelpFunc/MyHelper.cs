@@ -19,8 +19,9 @@ namespace Run.HelpFunc
             {
                 // The formatted processor counters hold one row per logical processor plus a
                 // "_Total" row; only "_Total" is used.
-                ManagementObjectSearcher MOS = new ManagementObjectSearcher("select * from Win32_PerfFormattedData_PerfOS_Processor");
-                var CPUTime = MOS.Get().Cast<ManagementObject>().Select(mo => new
+                using ManagementObjectSearcher MOS = new ManagementObjectSearcher("select * from Win32_PerfFormattedData_PerfOS_Processor");
+                using ManagementObjectCollection processors = MOS.Get();
+                var CPUTime = processors.Cast<ManagementObject>().Select(mo => new
                 {
                     Name = mo["Name"],
                     Usage = mo["PercentProcessorTime"]
@@ -54,7 +55,7 @@ namespace Run.HelpFunc
             {
                 return "";
             }
-            System.Drawing.Image oriBmp = System.Drawing.Image.FromFile(strFilePath);
+            using System.Drawing.Image oriBmp = System.Drawing.Image.FromFile(strFilePath);
             if (oriBmp.Width <= longSide && oriBmp.Height <= longSide) { return ""; }
 
             // Scaling by the longer side makes that side exactly longSide. For example, 1600x1200
@@ -73,15 +74,16 @@ namespace Run.HelpFunc
             int newWidth = (int)(oriBmp.Width * scale);
             int newHeight = (int)(oriBmp.Height * scale);
 
-            System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(oriBmp, new System.Drawing.Size(newWidth, newHeight));
+            using System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(oriBmp, new System.Drawing.Size(newWidth, newHeight));
 
             string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
             dir = @System.IO.Path.Combine(dir, "temp");
             string path;
             // The copy is named after the source plus "_s", e.g. photo.jpg becomes
-            // temp\photo_s.jpg. The temp folder is not created here, so it must already exist.
+            // temp\photo_s.jpg, in the source's own format. The temp folder is not created here, so
+            // it must already exist.
             path = string.Format("{0}\\{1}{2}{3}", dir, System.IO.Path.GetFileNameWithoutExtension(strFilePath), appendName, System.IO.Path.GetExtension(strFilePath));
-            bmp.Save(path);
+            bmp.Save(path, oriBmp.RawFormat);
             return path;
         }
         /// <summary>
@@ -249,7 +251,7 @@ namespace Run.HelpFunc
                     return "0";
                 if (reg.GetValue(key_name) != null)
                 {
-                    return (string)reg.GetValue(key_name);
+                    value = (string)reg.GetValue(key_name);
                 }
                 else
                 {

@@ -97,6 +97,7 @@ namespace Run.HelpFunc
             // Stop runs before the flag is set so its disposed check passes. A second Dispose
             // therefore throws from Stop.
             Stop();
+            watcher.Dispose();
             _disposed = true;
             GC.SuppressFinalize(this);
         }
