@@ -60,7 +60,7 @@ namespace Run
 
         public ObservableCollection<CDFeature> CDF
         {
-            get { return _cdFrature; }
+            get { return _cdFeature; }
         }
         public ObservableCollection<ApplyToClass> ApplyTo
         {
@@ -106,7 +106,7 @@ namespace Run
         private static System.Threading.Mutex mtx;
 
         private ObservableCollection<ApplyToClass> _applyto = new ObservableCollection<ApplyToClass>();
-        private ObservableCollection<CDFeature> _cdFrature = new ObservableCollection<CDFeature>();
+        private ObservableCollection<CDFeature> _cdFeature = new ObservableCollection<CDFeature>();
         #region variable
         StringBuilder g_str = new StringBuilder(4096);
         #endregion
@@ -356,7 +356,7 @@ namespace Run
             // false, so Window_Closing will not touch the map.
             if (map.InitMap(shareStr) == true)
             {
-                if (map.MapCkeEnable() == true)
+                if (map.MapChkEnable() == true)
                     SetOSD.IsChecked = true;
                 else
                     SetOSD.IsChecked = false;
@@ -380,8 +380,8 @@ namespace Run
             kh = new KeyHook();
             // Only real countdown entries register their key with the hook. The placeholder row
             // (add "0") has no key.
-            if(_cdFrature.Count !=0)
-                foreach (CDFeature cdf in _cdFrature)
+            if(_cdFeature.Count !=0)
+                foreach (CDFeature cdf in _cdFeature)
                 {
                     if (cdf.add != "0")
                         kh.cdkey.Add(cdf.key.key);
@@ -619,7 +619,7 @@ namespace Run
 
             if (mapFlag == true)
             {
-                if (map.MapCkeEnable() == true)
+                if (map.MapChkEnable() == true)
                 {
                     // An empty text is sent before the overlay is disabled, so no stale readings
                     // are left in the shared memory.
@@ -665,7 +665,7 @@ namespace Run
             bool bSame = false;
             StringBuilder Serial = new StringBuilder();
             Uri myUri = new Uri("pack://application:,,,/Img/app.png", UriKind.RelativeOrAbsolute);
-            ImageSource is1 = BitmapFrame.Create(myUri);
+            ImageSource defaultIcon = BitmapFrame.Create(myUri);
             //////////////////////////////////////////////////////////////////////
 
             if (path != "")
@@ -771,7 +771,7 @@ namespace Run
                         }
                         else
                         {
-                            var ata = new ApplyToClass(tmpfn, System.IO.Path.GetFileName(tmpfn), is1);
+                            var ata = new ApplyToClass(tmpfn, System.IO.Path.GetFileName(tmpfn), defaultIcon);
 
                             _applyto.Insert(0, ata);
                         }
@@ -779,10 +779,10 @@ namespace Run
 
                    // Same layout as the application list: a single placeholder with add "0" is
                    // added first, and every loaded countdown is inserted in front of it.
-                   _cdFrature.Clear();
+                   _cdFeature.Clear();
                     CDFeature cf2 = new CDFeature();
                     cf2.add = "0";
-                    _cdFrature.Add(cf2);
+                    _cdFeature.Add(cf2);
 
                     node1 = doc.SelectSingleNode("descendant::CDFEATURE");
                     nodeList = node1.ChildNodes;
@@ -847,7 +847,7 @@ namespace Run
                             // Countdowns are matched by their displayed key text. A later Item
                             // with the same key combination as an earlier one is dropped, so only
                             // the first one in the file is kept.
-                            foreach (CDFeature cdf2 in _cdFrature)
+                            foreach (CDFeature cdf2 in _cdFeature)
                             {
                                 if (cdf2.keyString.Equals(cdf.keyString))
                                 {
@@ -858,7 +858,7 @@ namespace Run
 
                             if (bSame == false)
                             {
-                                _cdFrature.Insert(0, cdf);
+                                _cdFeature.Insert(0, cdf);
                             }
                         }
                     }
@@ -1825,7 +1825,7 @@ namespace Run
         void kh_CDKeyPress(object sender, GKeyEventArgs e)
         {
             {
-                foreach (CDFeature cdf in _cdFrature)
+                foreach (CDFeature cdf in _cdFeature)
                 {
                     // Entries with add "0" are the "+" placeholder row of the countdown list, and
                     // they carry no key.
@@ -1924,7 +1924,7 @@ namespace Run
                 }
 
                 string str;
-                if (map.MapCkeEnable() == true)
+                if (map.MapChkEnable() == true)
                 {
                     // The copy starts from g_str, which UpdateInfo replaces each second. Countdown
                     // lines are appended to this copy only, so they never build up inside g_str
@@ -2076,7 +2076,7 @@ namespace Run
         /// </summary>
         void UpdateInfo()
         {
-            if (map.MapCkeEnable() == true)
+            if (map.MapChkEnable() == true)
             {
 
                 StringBuilder osdInfo = new StringBuilder(2048);
@@ -2516,7 +2516,7 @@ namespace Run
                     {
                         bool bSame = false;
 
-                        foreach (CDFeature cd in _cdFrature)
+                        foreach (CDFeature cd in _cdFeature)
                         {
                             if (cd.add == "0") // bypass input box
                                 continue;
@@ -2558,7 +2558,7 @@ namespace Run
                             cde.inform = ApplyToNewDisInfo.Text;
 
 
-                            _cdFrature.Insert(0, cde);
+                            _cdFeature.Insert(0, cde);
 
                             //Save New to Profile 
 
@@ -2611,13 +2611,13 @@ namespace Run
                                 doc.Save(file);
                             }
 
-                            if (this._cdFrature.Count != 0)
+                            if (this._cdFeature.Count != 0)
                             {
                                 // The hook's key list is rebuilt from scratch so it matches
-                                // _cdFrature exactly.
+                                // _cdFeature exactly.
                                 kh.cdkey.Clear();
 
-                                foreach (CDFeature cdf in _cdFrature)
+                                foreach (CDFeature cdf in _cdFeature)
                                 {
                                     if (cdf.add != "0")
                                         kh.cdkey.Add(cdf.key.key);
@@ -2683,13 +2683,13 @@ namespace Run
                         doc.Save(file);
                     }
 
-                    _cdFrature.Remove(cd);
+                    _cdFeature.Remove(cd);
 
-                    if (this._cdFrature.Count != 0)
+                    if (this._cdFeature.Count != 0)
                     {
                         kh.cdkey.Clear();
 
-                        foreach (CDFeature cdf in _cdFrature)
+                        foreach (CDFeature cdf in _cdFeature)
                         {
                             if (cdf.add != "0")
                                 kh.cdkey.Add(cdf.key.key);
@@ -2794,7 +2794,7 @@ namespace Run
 
                    kh.OnOffKey = onoffkey.key;
                    kh.cdkey.Clear();
-                   foreach (CDFeature cdf in _cdFrature)
+                   foreach (CDFeature cdf in _cdFeature)
                    {
                        if (cdf.add != "0")
                            kh.cdkey.Add(cdf.key.key);
@@ -2939,7 +2939,7 @@ namespace Run
             // save combo key (excluding the first one;
             xe2 = doc.CreateElement("CDFEATURE");
             
-            foreach (CDFeature cd in _cdFrature)
+            foreach (CDFeature cd in _cdFeature)
             {
 
                 if (cd.add == "0" ) // bypass input box

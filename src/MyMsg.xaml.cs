@@ -98,8 +98,8 @@ namespace Run
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {            
-            Button RdoChannel = sender as Button;
-            if (RdoChannel.Name.Equals("Btn1"))
+            Button btn = sender as Button;
+            if (btn.Name.Equals("Btn1"))
             {
                 retValue = 1;
             }

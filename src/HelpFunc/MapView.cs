@@ -5,7 +5,7 @@ namespace Run.HelpFunc
 {
     /// <summary>
     /// Thin wrapper over the exports of the native MapView.dll. Each method forwards one call and
-    /// returns the native result unchanged, except MapCkeEnable and MapSetFPS.
+    /// returns the native result unchanged, except MapChkEnable and MapSetFPS.
     /// </summary>
     public class MapView
     {
@@ -87,7 +87,7 @@ namespace Run.HelpFunc
             return SetEnable(enb);
         }
 
-        public bool MapCkeEnable()
+        public bool MapChkEnable()
         {
            // Only a native result of exactly 1 counts as enabled. Zero, negative or any other
            // value reads as disabled.

@@ -29,11 +29,11 @@ namespace Run.HelpFunc
             {
                 return null;
             }
-            string color = values[0].ToString();
+            string state = values[0].ToString();
             // The parameter must be a string or null; any other type throws InvalidCastException
             // here. A null parameter or an unknown one skips both cases.
             string param = (string)parameter;
-            string color2 = values[1].ToString();
+            string color = values[1].ToString();
             string str = "";
             BitmapImage bi;
 
@@ -42,9 +42,9 @@ namespace Run.HelpFunc
                 case "ApplyTo":
                     // The state is compared through ToString, so only the exact text "1" selects
                     // the minus image. Anything else, including "True", selects the add image.
-                    if (color == "1")
+                    if (state == "1")
                     {
-                        switch (color2)
+                        switch (color)
                         {
                             case "Green":
                                 str = @"pack://application:,,,/Img/minus_g.png";
@@ -64,7 +64,7 @@ namespace Run.HelpFunc
                     }
                     else
                     {
-                        switch (color2)
+                        switch (color)
                         {
                             case "Green":
                                 str = @"pack://application:,,,/Img/add_g.png";
@@ -86,8 +86,8 @@ namespace Run.HelpFunc
                 case "Profile":
                     // Only "ImportBtn" selects the import image; any other state selects the
                     // export image.
-                    if (color == "ImportBtn")
-                        switch (color2)
+                    if (state == "ImportBtn")
+                        switch (color)
                         {
                             case "Green":
                                 str = @"pack://application:,,,/Img/pimport_g.png";
@@ -106,7 +106,7 @@ namespace Run.HelpFunc
                         }
                     else
                     {
-                        switch (color2)
+                        switch (color)
                         {
                             case "Green":
                                 str = @"pack://application:,,,/Img/pexport_g.png";

@@ -31,12 +31,12 @@ namespace Run.HelpFunc
                             where p.Name.ToString() == "_Total"
                             select p.Usage;
 
-                // SingleOrDefault throws if several "_Total" rows come back. With none, ASD is
+                // SingleOrDefault throws if several "_Total" rows come back. With none, usage is
                 // null and the ToString below throws NullReferenceException.
-                object ASD = query.SingleOrDefault();
+                object usage = query.SingleOrDefault();
 
                 // For example, a reading of 12 is returned as "12 %".
-                return ASD.ToString() + " %";
+                return usage.ToString() + " %";
             }
         }
         /// resize picture
@@ -145,11 +145,11 @@ namespace Run.HelpFunc
                 // Deleting first lets each Set_OEM_Key call rebuild the list from a fresh
                 // one-element array, keeping the original order.
                 val_base.DeleteValue(Key_name);
-                foreach (string Copy_length in value)
+                foreach (string entry in value)
                 {
-                    if (Copy_length.IndexOf(Program_name) == -1)
+                    if (entry.IndexOf(Program_name) == -1)
                     {
-                        Set_OEM_Key(Copy_length, Key_name);
+                        Set_OEM_Key(entry, Key_name);
                     }
                 }
             }
