@@ -2029,9 +2029,8 @@ namespace Run
                 {
                     eg.ResetHWmonitor();
 
-                    Action work;
                     /////////////////////////////////////////////////
-                    this.Dispatcher.BeginInvoke(work = () =>
+                    this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         if (mbinfoflag == false)
                         {
@@ -2041,7 +2040,7 @@ namespace Run
                             ListAdd(1, "CPU information", eg.PS_info.Specification);
                             mbinfoflag = true;
                         }
-                    });
+                    }));
 
                     //update cpu usage
                     ListAdd(1, "CPU Usage", cpuu);
@@ -2352,9 +2351,7 @@ namespace Run
       IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
 
-            int iMMsg = (int)msg;
-
-            switch (iMMsg)
+            switch (msg)
             {
                 case 1024 + 512:
                     Hide();
@@ -2855,7 +2852,7 @@ namespace Run
 
             int vk = KeyInterop.VirtualKeyFromKey(onoffkey.key);
             
-            xe = (XmlElement)xe2;
+            xe = xe2;
             xe.SetAttribute("scan", vk.ToString());
 
             if (this.onoffkey.alt == true)
@@ -2892,7 +2889,7 @@ namespace Run
             element1.AppendChild(xe2);
            // save font size and color
             xe2 = doc.CreateElement("TEXT");
-            xe = (XmlElement)xe2;
+            xe = xe2;
             xe.SetAttribute("size", _FontSize.Text);
    
             //position

@@ -146,12 +146,10 @@ namespace Run.HelpFunc
                     }
                     else
                     {
-                        Key kk = KeyInterop.KeyFromVirtualKey(lParam.vkCode);
-
                         // A key listed twice in cdkey raises CDKeyPress twice.
-                        foreach (Key kkk in cdkey)
+                        foreach (Key countdownKey in cdkey)
                         {
-                            if (kk.CompareTo(kkk) == 0)
+                            if (k.CompareTo(countdownKey) == 0)
                             {
                                 bool ctrlDown, altDown, shiftDown;
                                 ctrlDown = altDown = shiftDown = false;

@@ -139,9 +139,8 @@ namespace Run.HelpFunc
                 bi.UriSource = new Uri(str);
                 bi.EndInit();
             }
-            catch (Exception E)
+            catch
             {
-                string EE = E.Message;
             }
             return bi;
         }
